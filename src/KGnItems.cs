@@ -353,13 +353,15 @@ namespace KGnItemsBD
 
         /// <summary>
         /// Stores the endpoint values for reconnection and replaces the current channel with a new
-        /// one.
+        /// one. The current channel is aborted first: it may be faulted or its server gone.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
             g_valueA = valueA;
             g_valueB = valueB;
 
+            if (com != null)
+                ((IClientChannel)this.com).Abort();
             this.com = new KactusDiscovery.ServiceWrapper<KGnItemsBD.ServiceReference.IKGnItemsWCF>(valueA, valueB).Channel;            
         }
 

@@ -6,14 +6,15 @@ namespace KactusDiscovery
     /// Opens a channel of contract T to the application server. valueA is the server's host name and
     /// valueB its port; the address is net.tcp://{valueA}:{valueB}/{name of T}. Binding and address are
     /// built in code because the COM clients that load this class have no .config for it. The
-    /// contract requires sessions, so the binding is net.tcp, here without security.
+    /// contract requires sessions, so the binding is net.tcp, here without security. The channel owns
+    /// its factory, so closing or aborting the channel releases both.
     /// </summary>
     public class ServiceWrapper<T>
     {
         public ServiceWrapper(string valueA, string valueB)
         {
             EndpointAddress address = new EndpointAddress(string.Format("net.tcp://{0}:{1}/{2}", valueA, valueB, typeof(T).Name));
-            Channel = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), address).CreateChannel();
+            Channel = ChannelFactory<T>.CreateChannel(new NetTcpBinding(SecurityMode.None), address);
         }
 
         public T Channel { get; private set; }
