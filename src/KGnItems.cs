@@ -330,9 +330,9 @@ namespace KGnItemsBD
 
         /// <summary>
         /// Reconnects with the values stored by the last Set_Appserver and ProgramLogin calls. A
-        /// result of 1 from the login is reported as a COMException carrying the server error text.
-        /// ProgramLogin returns 0 on a communication failure or timeout, so those failures do not
-        /// raise an error here. The retry that follows then runs against the new channel.
+        /// result of 1 from the login is reported as a COMException carrying the server error text,
+        /// or the exception message when the login failed for a communication reason or timeout.
+        /// The retry that follows then runs against the new channel.
         /// </summary>
         private void InicializaServer()
         {
@@ -404,17 +404,18 @@ namespace KGnItemsBD
             }
             catch (CommunicationException ex)
             {
-                // On a communication failure or timeout the method does not throw. It returns 0,
-                // sets the output data to 0, and sets the error text to the exception message.
+                // On a communication failure or timeout the method does not throw. It returns 1,
+                // as for a refused login, sets the output data to 0, and sets the error text to the
+                // exception message.
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;                
+                return 1;                
             }
             catch (TimeoutException ex)
             {
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (Exception ex) 
             {
