@@ -336,7 +336,7 @@ namespace KGnItemsBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_host, g_port);
             int error = ProgramLogin(g_data_in, out g_data_out, out g_Txterror);
 
             if (error == 1)
@@ -346,8 +346,8 @@ namespace KGnItemsBD
         }
 
         #region IKGnItems Members
-        string g_valueA;
-        string g_valueB;
+        string g_host;
+        string g_port;
         object g_data_in, g_data_out;
         string g_Txterror;
 
@@ -355,14 +355,14 @@ namespace KGnItemsBD
         /// Stores the endpoint values for reconnection and replaces the current channel with a new
         /// one. The current channel is aborted first: it may be faulted or its server gone.
         /// </summary>
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string host, string port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_host = host;
+            g_port = port;
 
             if (com != null)
                 ((IClientChannel)this.com).Abort();
-            this.com = new KactusDiscovery.ServiceWrapper<KGnItemsBD.ServiceReference.IKGnItemsWCF>(valueA, valueB).Channel;            
+            this.com = new KactusDiscovery.ServiceWrapper<KGnItemsBD.ServiceReference.IKGnItemsWCF>(host, port).Channel;            
         }
 
         private void OnChannelFaulted(object sender, EventArgs e)
@@ -731,7 +731,7 @@ namespace KGnItemsBD
     [System.Runtime.InteropServices.Guid("45A0FF39-0610-4BCD-9C82-53E8A1FA1054")]
     public interface IKGnItems
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string host, string port);
 
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
     
