@@ -132,11 +132,11 @@ namespace KGnItemsBD
 
             try
             {
-                object _paramsRetorno =  com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref _Params, ref OwnerData);                                                 
+                object _Retorno = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref _Params, ref OwnerData);                                                 
                 // Params is reset to an empty string after the call, so the caller never receives
                 // the parameter array returned by the service.
                 Params = "";
-                return _paramsRetorno;
+                return _Retorno;
             }
             catch (FaultException ex)
             {
@@ -147,16 +147,16 @@ namespace KGnItemsBD
                 // Reconnects and logs in again, then retries once with the same normalized
                 // parameters.
                 InicializaServer();
-                object _paramsRetorno = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref _Params, ref OwnerData);
+                object _Retorno = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref _Params, ref OwnerData);
                 Params = "";
-                return _paramsRetorno;
+                return _Retorno;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                object _paramsRetorno = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref _Params, ref OwnerData);
+                object _Retorno = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref _Params, ref OwnerData);
                 Params = "";
-                return _paramsRetorno;
+                return _Retorno;
             }
             catch (Exception ex) 
             {
