@@ -581,10 +581,9 @@ namespace KGnItemsBD
 
 
 
-                int _Return = com.GenerarRMT(
+                return com.GenerarRMT(
                 _pDataInt
                 );
-                return _Return;
             }
             catch (FaultException ex)
             {
